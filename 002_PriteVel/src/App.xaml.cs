@@ -1,0 +1,75 @@
+using PriteVel.Interfaces;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PriteVel
+{
+    public partial class App : Application
+    {
+        public App()
+        {
+            InitializeComponent();
+
+            // The connection must be opened first, since every later query reads from it.
+            DependencyService.Get<ISQLite>().GetConnectionWithCreateDatabase();
+            Classes.Globals.EnglishRussianWordModel = DependencyService.Get<ISQLite>().GetCategoryDetailsWithAudio();
+            Classes.Globals.LastPlayedModel = DependencyService.Get<ISQLite>().GetLastPlayedAudio();
+            Classes.Globals.PlayTime = DependencyService.Get<ISQLite>().GetRepeatAudioNo().RepeatNo;
+
+            UpgradeDB();
+            MainPage = new PriteVel.MainPage();
+        }
+
+        void UpgradeDB()
+        {
+            // Upgrades only while the stored version is below 1.
+            if (Classes.Globals.GetDatabaseVersion() < 1)
+            {
+                Classes.Globals.UpgradeDB();
+            }
+
+            UpdateLikeAndUpdateTable();
+        }
+
+        void UpdateLikeAndUpdateTable()
+        {
+            var appLike = DependencyService.Get<ISQLite>().GetAppLike();
+            // Once IsNeverShow is set, launches stop being counted.
+            if (!appLike.IsNeverShow)
+            {
+                appLike.LikeCount = appLike.LikeCount + 1;
+                DependencyService.Get<ISQLite>().UpdateAppLike(appLike);
+            }
+
+            var appUpdate = DependencyService.Get<ISQLite>().GetAppUpdate();
+
+            // The string holds only the day, so the store check runs at most once per calendar
+            // day; it is compared as text, so changing the format makes the next launch count as a
+            // new day.
+            string currentDate = DateTime.Now.ToString("dd/MM/yyyy");
+            if (appUpdate.ShowDate != currentDate)
+            {
+                appUpdate.ShowDate = currentDate;
+                DependencyService.Get<ISQLite>().UpdateAppUpdate(appUpdate);
+                Classes.Globals.GetAndroidStoreAppVersion();
+            }
+        }
+
+
+        protected override void OnStart()
+        {
+            DependencyService.Get<ISQLite>().TostMessage("Welcome to PriteVel");
+        }
+
+        protected override void OnSleep()
+        {
+        }
+
+        protected override void OnResume()
+        {
+        }
+
+      
+    }
+}
