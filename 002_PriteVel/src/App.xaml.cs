@@ -1,4 +1,5 @@
 using PriteVel.Interfaces;
+using Plugin.Connectivity;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -18,7 +19,9 @@ namespace PriteVel
             Classes.Globals.PlayTime = DependencyService.Get<ISQLite>().GetRepeatAudioNo().RepeatNo;
 
             UpgradeDB();
-            MainPage = new PriteVel.MainPage();
+            // With no connection the app opens on the no-internet page, whose Try Again needs a
+            // NavigationPage around it.
+            MainPage = CrossConnectivity.Current.IsConnected ? (Page)new PriteVel.MainPage() : new NavigationPage(new Views.NointernetPage());
         }
 
         void UpgradeDB()

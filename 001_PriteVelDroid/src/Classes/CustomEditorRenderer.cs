@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Text;
 using PriteVel.Droid.Classes;
 using System;
 using Xamarin.Forms;

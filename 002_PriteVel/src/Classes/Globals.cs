@@ -73,6 +73,13 @@ namespace PriteVel.Classes
         public static int runTime = 1;
 
         /// <summary>
+        /// The servers that the app fetches from: the store, whose listing page the daily version
+        /// check reads, and the feedback API. A host points them at another machine.
+        /// </summary>
+        public static string StoreServer = "https://play.google.com";
+        public static string FeedbackServer = "https://valtevia.example";
+
+        /// <summary>
         /// Repeat handler: the queue item's DiscNumber is reused as the count of plays done so far.
         /// With PlayTime 3, an item goes 1 to 2 to 3 while stepping back, then is reset to 1 and
         /// play moves on.
@@ -148,8 +155,8 @@ namespace PriteVel.Classes
         }
 
         /// <summary>
-        /// async void: callers cannot await it or see its exceptions, and a failure in SendAsync
-        /// sits outside the try below.
+        /// async void: callers cannot await it or see its exceptions, so every failure, an
+        /// unreachable store included, is caught below and the check fails quietly.
         /// </summary>
         public static async void GetAndroidStoreAppVersion()
         {
@@ -161,7 +168,7 @@ namespace PriteVel.Classes
             if (current == NetworkAccess.Internet || profiles.Contains(ConnectionProfile.WiFi))
             {
                 var appId = AppInfo.PackageName;
-                var storeUri = new Uri("https://play.google.com/store/apps/details?id=" + appId + "&hl=en");
+                var storeUri = new Uri(StoreServer + "/store/apps/details?id=" + appId + "&hl=en");
 
                 using (var client = new HttpClient())
                 using (var request = new HttpRequestMessage(HttpMethod.Get, storeUri))
@@ -172,9 +179,9 @@ namespace PriteVel.Classes
                     request.Headers.TryAddWithoutValidation("User-Agent", "Mozilla/5.0 (Windows NT 6.2; WOW64; rv:19.0) Gecko/20100101 Firefox/19.0");
                     request.Headers.TryAddWithoutValidation("Accept-Charset", "ISO-8859-1");
 
-                    using (var response = await client.SendAsync(request).ConfigureAwait(false))
+                    try
                     {
-                        try
+                        using (var response = await client.SendAsync(request).ConfigureAwait(false))
                         {
                             response.EnsureSuccessStatusCode();
 
@@ -197,9 +204,9 @@ namespace PriteVel.Classes
                                 await PopupNavigation.Instance.PushAsync(new UpdateAppPopUp(),true);
                             }
                         }
-                        catch
-                        {
-                        }
+                    }
+                    catch
+                    {
                     }
                 }
             }

@@ -1,5 +1,4 @@
 using PriteVel.Classes;
-using PriteVel.Modals;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using RestSharp;
@@ -15,7 +14,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteVel.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Home : ContentPage
     {
         private Image NavigationImage;
@@ -52,25 +50,6 @@ namespace PriteVel.UI.Views
         private Image btnPlayAudio;
         private Image btnNextAudio;
         private Image fwdNext;
-
-        public Home()
-        {
-            InitializeComponent();
-            NavigationPage.SetHasBackButton(this, false);
-            try
-            {
-                this.NavigationImage.Source = ImageSource.FromFile("toplogo.png");
-                this.NavigationImage.HorizontalOptions = LayoutOptions.StartAndExpand;
-                this.NavigationImage.Aspect = Aspect.AspectFit;
-                this.NavigationImage.HeightRequest = 30;
-                NavigationPage.SetTitleView(this, this.NavigationImage);
-            }
-            catch
-            {
-
-            }
-          
-        }
 
         private void InitializeComponent()
         {
@@ -184,8 +163,7 @@ namespace PriteVel.UI.Views
                 HasUnevenRows = true
             };
             Grid.SetRow(CategoryFlowList, 1);
-            var categoryItemTemplate = new CategoryItemTemplate { root = this };
-            CategoryFlowList.ItemTemplate = new DataTemplate(categoryItemTemplate.LoadDataTemplate);
+            CategoryFlowList.ItemTemplate = CategoryItemTemplate;
             StackHome.Children.Add(CategoryFlowList);
             GridHome.Children.Add(StackHome);
 
@@ -220,7 +198,7 @@ namespace PriteVel.UI.Views
                 SelectionMode = ListViewSelectionMode.None,
                 HasUnevenRows = true
             };
-            var categoryAudioItemTemplate = new CategoryAudioItemTemplate { root = this };
+            var categoryAudioItemTemplate = new AudioCellTemplate { root = this };
             categoryAudioListView.ItemTemplate = new DataTemplate(categoryAudioItemTemplate.LoadDataTemplate);
             categoryAudioGrid.Children.Add(categoryAudioListView);
             categoryAudioOuterGrid.Children.Add(categoryAudioGrid);
@@ -279,7 +257,7 @@ namespace PriteVel.UI.Views
                 SelectionMode = ListViewSelectionMode.None,
                 HasUnevenRows = true
             };
-            var favouriteAudioItemTemplate = new FavouriteAudioItemTemplate { root = this };
+            var favouriteAudioItemTemplate = new AudioCellTemplate { root = this };
             categoryFavAudioListView.ItemTemplate = new DataTemplate(favouriteAudioItemTemplate.LoadDataTemplate);
             favAudioGrid.Children.Add(categoryFavAudioListView);
             favAudioOuterGrid.Children.Add(favAudioGrid);
@@ -651,160 +629,6 @@ namespace PriteVel.UI.Views
         {
                        
             
-        }
-
-        private void btnCategory_Clicked(object sender, EventArgs e)
-        {
-            Image tabbedEvent = (Image)sender;
-            var bt = tabbedEvent.ClassId;
-            btnCategory.Source = ImageSource.FromFile("MenuIntro.png");
-
-            StackHome.IsVisible = false;
-            GridOption.IsVisible = false;
-            Device.BeginInvokeOnMainThread(async () =>
-            {
-                var dataContainer = new ObservableCollection<PriteVel.Modals.Category>();
-                using (var httpClient = new HttpClient())
-                {
-                    var response = await httpClient.GetAsync("http://www.mantra-api.example/php/app_android_obralin/category_Obralin.php");
-                    var content = await response.Content.ReadAsStringAsync();
-                    var products = JsonConvert.DeserializeObject<IEnumerable<Category>>(content);
-                    foreach (var product in products)
-                        dataContainer.Add(product);
-                }
-                
-                CategoryFlowList.ItemsSource = dataContainer;
-                bt = btnCategory.Source.ToString();
-            });
-
-        }
-
-
-        private void btnFavAudio_Clicked(object sender, EventArgs e)
-        {
-
-            Image tabbedEvent = (Image)sender;
-            var bt = tabbedEvent.ClassId;
-            btnFavAudio.Source = ImageSource.FromFile("FavouriteH.png");
-
-            StackHome.IsVisible = false;
-            GridOption.IsVisible = false;
-            Device.BeginInvokeOnMainThread(async () =>
-            {
-                var dataContainer = new ObservableCollection<PriteVel.Modals.MantraTrack>();
-                string query = "SELECT mantraTrackID FROM favourite";
-                var result = await App.Database.ExeScalar(query);
-                if (result != null)
-                {
-                    List<string> sconvert = (new
-                        string(result.Remove(0, 2).Take((result.Length - 1) - 2).ToArray()).Split(',').ToList());
-
-                    foreach (var le in sconvert)
-                    {
-                        query = "select * from categoryTrack ct left join category c on ct.categoryID = c.categoryID left join mantraTrack mt on ct.mantratTrackID = mt.mantratTrackID where ct.mantratTrackID ="+ le +"";
-                        using (var httpClient = new HttpClient())
-                        {
-                            var response = await httpClient.GetAsync("http://mantra-api.example/php/app_android_obralin/sendDataget_Obralin.php?q=" + query);
-                            var content = await response.Content.ReadAsStringAsync();
-
-                            var model = JsonConvert.DeserializeObject<AssetsMyTask>(content);
-                           
-                                if (model.category.Count > 0)
-                                {
-                                    dataContainer.Add(new Modals.MantraTrack
-                                    {
-                                         imgcover = model.category[0].imgcover,
-                                          mantratTrackID= model.mantraTracks[0].mantratTrackID,
-                                           mantratTrackName= model.mantraTracks[0].mantratTrackName,
-                                            mantratTrackPath= model.mantraTracks[0].mantratTrackPath,
-                                          donasi = model.categoryTrack[0].donasi
-
-                                    }); ;
-                                    
-                                }
-
-                            
-                        }
-
-                    }
-                }
-                Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
-                NavigationPage.SetHasNavigationBar(this, false);
-                lblFavText.Text = "Swipe Left To View\nRemoval Of Audio From Favourites.";
-                this.categoryFavAudioListView.ItemsSource = dataContainer;
-                
-                StackFavouriteAudio.IsVisible = true;
-                btnFavAudio.Source = bt;
-            });
-
-        }
-
-        private void btnPlayAll_Clicked(object sender, EventArgs e)
-        {
-            
-
-        }
-
-        private void btnPlayAllFav_Clicked(object sender, EventArgs e)
-        {
-
-
-        }
-
-        private void btnPrev_Clicked(object sender, EventArgs e)
-        {
-            DependencyService.Get<IMusicPlayer>().cmdPrevious();
-        }
-
-        private void btnPlay_Clicked(object sender, EventArgs e)
-        {
-
-        }
-
-        private void btnNext_Clicked(object sender, EventArgs e)
-        {
-            DependencyService.Get<IMusicPlayer>().cmdNext();
-            
-        }
-
-
-        private void favImage_Tapped(object sender, EventArgs e)
-        {
-            
-        }
-
-        private void StackMenu_Tapped(object sender, EventArgs e)
-        {
-           
-        }
-
-        private void Close_Clicked(object sender, EventArgs e)
-        {
-            
-         }
-
-        private async void countchange_clicked(object sender, EventArgs e)
-        {
-            await PopupNavigation.PushAsync(new Countsetup());
-        }
-
-        void Settings_Clicked(System.Object sender, System.EventArgs e)
-        {
-            Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new Setting());
-        }
-
-        private async void Exit_Clicked(System.Object sender, System.EventArgs e)
-        {
-            var app = (App)Xamarin.Forms.Application.Current;
-            
-            string pre = app.Properties["Play"] as string;
-            pre = "1";
-            app.Properties["Play"] = pre;
-            await Xamarin.Forms.Application.Current.SavePropertiesAsync();
-            await App.Database.Exec("UPDATE controlpause SET CID = '1' WHERE rowid=1");
-
-            // exit app
-            System.Environment.Exit(0);
         }
     }
 }

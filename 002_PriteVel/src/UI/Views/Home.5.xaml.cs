@@ -1,20 +1,15 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using PriteVel.UI.Servicesfiles;
-using PriteVel.UI.ModelClass;
-using PriteVel.UI.Database;
 using PriteVel.Interfaces;
 using SQLite;
 using System.Net.Http;
 using Xamarin.Essentials;
-using PriteVel.UI.Compare_Astrology;
 using PriteVel.Classes;
 using System.Timers;
 using PriteVel.Classes;
 
 namespace PriteVel.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Home : ContentPage
     {
         /// <summary>

@@ -1,6 +1,4 @@
 using System;
-using PriteVel.UI.Interface;
-using PriteVel.UI.ViewModel;
 using FFImageLoading.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -8,26 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteVel.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Home : ContentPage
     {
-        #region Constractor
-        public Home()
-        {            
-          
-            
-            this.BindingContext = new HomeViewModel();
-            this.BindingContext = this.viewmode;
-            InitializeComponent();
-
-            
-
-
-        }
-
-
-
-        #endregion
         public static new void free()
         {
             
@@ -39,57 +19,6 @@ namespace PriteVel.UI.Views
 
 
 
-        #region FavImageTapped
-        protected virtual void favImage_Tapped(System.Object sender, System.EventArgs e)
-        {
-
-            // The cast assumes the event always comes from a TapGestureRecognizer; any other
-            // EventArgs type throws InvalidCastException. A tap whose Parameter is null is
-            // ignored, so the view model never receives null.
-            if ((((Xamarin.Forms.TappedEventArgs)(e)).Parameter != null))
-            {
-                this.viewmode.OnFavouriteCommand(((Xamarin.Forms.TappedEventArgs)(e)).Parameter);
-            }
-        }
-        #endregion
-
-
-        #region TapOnAudio
-        protected virtual void SelectAudio_Tapped(System.Object sender, System.EventArgs e)
-        {
-
-            // Same rule as the favourite tap: only TappedEventArgs with a non-null Parameter reach
-            // the view model.
-            if ((((Xamarin.Forms.TappedEventArgs)(e)).Parameter != null))
-            {
-                this.viewmode.OnDeckSelectCommand(((Xamarin.Forms.TappedEventArgs)(e)).Parameter);
-            }
-        }
-        #endregion
-
-       
-        /// <summary>
-        /// This runs every time a row comes into view, including rows that reappear after
-        /// scrolling, so OnCoinPage may run many times for the same item.
-        /// </summary>
-        private void ListData_ItemAppearing(System.Object sender, ItemVisibilityEventArgs e)
-        {
-            viewmode.OnCoinPage();
-        }
-
-        protected override bool OnBackButtonPressed()
-        {
-            // The back button first closes either help panel and returns true to consume the
-            // press. Only when no panel is open does navigation go back.
-            if (viewmode.IsShowHelpCenter || viewmode.IsShowHelp)
-            {
-                viewmode.ReadyForShow();
-
-                return true;
-            }
-            else
-                return base.OnBackButtonPressed();
-        }
         #endregion
 
         #region AudioItemTemplate

@@ -6,6 +6,8 @@ namespace PriteVel.UI.Views {
         // Builds the cell used for each audio entry in the list.
         private sealed partial class AudioCellTemplate {
 
+            internal Home root;
+
             /// <summary>
             /// Builds a fresh cell tree for each call; nothing is shared between cells. Taps on any
             /// cell go to the same two handlers on root.

@@ -120,8 +120,8 @@ namespace PriteVel.Views.Popups
 
         public async Task<ApiProperty> Sendfeedback(string message, string appname, string IpAdress)
         {
-            var client = new RestClient("https://valtevia.example");
-            var request = new RestRequest("https://valtevia.example/api/feedback");
+            var client = new RestClient(Classes.Globals.FeedbackServer);
+            var request = new RestRequest(Classes.Globals.FeedbackServer + "/api/feedback");
             request.Method = Method.POST;
             request.AddParameter("secret", "YOUR_FEEDBACK_SECRET");
             request.AddParameter("message", message);
