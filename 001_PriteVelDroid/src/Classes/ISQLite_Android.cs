@@ -118,8 +118,8 @@ namespace PriteVel.Droid.Classes
         {
             string query = null;
             // The isFavourite column is filled from IsMetadataExtracted, set here from whether the
-            // current queue item belongs to the "Favourite Audio" album.
-            if(Globals.MediaManager.Queue.Current.Album == "Favourite Audio")
+            // current queue item belongs to the "Favourites" album.
+            if(Globals.MediaManager.Queue.Current.Album == "Favourites")
             {
                 media.IsMetadataExtracted = true;
             }

@@ -177,12 +177,14 @@ namespace PriteVel.UI.Views
 
         protected override bool OnBackButtonPressed()
         {
-            // Back from a category's track list returns to the home stack and re-enables the
-            // favourites button while disabling the category button.
+            // Back from a category's track list returns to the home stack, marks it as shown so
+            // the next back leaves the app, and re-enables the favourites button while disabling
+            // the category button.
             if (!_isCatVisible && _isCatAudioVisible && !GridAudio.IsVisible)
             {
                 StackCategoryAudio.IsVisible = false;
                 StackHome.IsVisible = true;
+                _isCatVisible = true;
                 btnCategory.Source = "ChooseCatHover.png";
                 btnCategory.IsEnabled = false;
                 btnFavAudio.Source = "FavAudio.png";

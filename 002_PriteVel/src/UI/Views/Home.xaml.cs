@@ -216,12 +216,13 @@ namespace PriteVel.UI.Views
             if (Globals.MediaManager.Queue.HasPrevious)
             {
                 // Outside favourites, Year is used as the item's ordinal, so the previous item is
-                // the one whose Year is one less. First() throws if no item has that value.
+                // the one whose Year is one less; where the queue wraps round the category and no
+                // item has that value, it is the item before in the queue.
                 if (Globals.MediaManager.Queue.Current.Album.ToLower() != "favourites")
                 {
                     var prevTrack = Globals.MediaManager.Queue.Current.Year - 1;
 
-                    var filteredItem = Globals.MediaManager.Queue.MediaItems.Where(x => x.Year == prevTrack).First();
+                    var filteredItem = Globals.MediaManager.Queue.MediaItems.Where(x => x.Year == prevTrack).FirstOrDefault() ?? Globals.MediaManager.Queue.Previous;
                     var selectedIndex = Globals.MediaManager.Queue.MediaItems.IndexOf(filteredItem);
                     Globals.MediaManager.Queue.CurrentIndex = selectedIndex;
                 }
@@ -248,9 +249,10 @@ namespace PriteVel.UI.Views
                 {
                     var nextTrack = Globals.MediaManager.Queue.Current.Year + 1;
 
-                    // Last() picks the final match when several items share the same Year value,
-                    // whereas the previous handler uses First().
-                    var filteredItem = Globals.MediaManager.Queue.MediaItems.Where(x => x.Year == nextTrack).Last();
+                    // LastOrDefault() picks the final match when several items share the same Year
+                    // value, whereas the previous handler takes the first; where the queue wraps
+                    // round the category and none has it, the next item in the queue is taken.
+                    var filteredItem = Globals.MediaManager.Queue.MediaItems.Where(x => x.Year == nextTrack).LastOrDefault() ?? Globals.MediaManager.Queue.MediaItems[Globals.MediaManager.Queue.CurrentIndex + 1];
                     var selectedIndex = Globals.MediaManager.Queue.MediaItems.IndexOf(filteredItem);
                     Globals.MediaManager.Queue.CurrentIndex = selectedIndex;
                 }
