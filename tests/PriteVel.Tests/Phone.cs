@@ -89,6 +89,16 @@ namespace PriteVel.Tests
 
         public static void Click(Page page, string button) => page.FindByName<Button>(button).SendClicked();
 
+        /// <summary>An address on this machine where nothing listens yet.</summary>
+        public static string FreeAddress()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return "http://localhost:" + port;
+        }
+
         public static bool WaitFor(Func<bool> condition)
         {
             for (var i = 0; i < 100 && !condition(); i++)
