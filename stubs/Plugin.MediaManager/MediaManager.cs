@@ -85,7 +85,7 @@ namespace MediaManager
         public IMediaItem Current => CurrentIndex >= 0 && CurrentIndex < MediaItems.Count ? MediaItems[CurrentIndex] : null;
         public IMediaItem Previous => HasPrevious ? MediaItems[CurrentIndex - 1] : null;
         public bool HasNext => CurrentIndex + 1 < MediaItems.Count;
-        public bool HasPrevious => CurrentIndex > 0 && CurrentIndex <= MediaItems.Count;
+        public bool HasPrevious => CurrentIndex > 0 && Current != null;
 
         public void Clear()
         {
