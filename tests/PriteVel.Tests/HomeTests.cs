@@ -37,8 +37,8 @@ namespace PriteVel.Tests
 
                 phone.Tap("btnCategory");
                 phone.OpenCategory(Planet);
-                Tap(Star(phone.Row("categoryAudioListView", m => m.Dosh == "Chandra")));
-                Tap(Star(phone.Row("categoryAudioListView", m => m.Dosh == "Mangal")));
+                phone.StarMantra("Chandra");
+                phone.StarMantra("Mangal");
                 phone.Tap("btnFavAudio");
 
                 Assert.Equal(new[] { "1. Chandra", "2. Mangal" }, phone.Items("categoryFavAudioListView").Select(m => m.FavTrackNo + " " + m.Dosh));
@@ -53,14 +53,14 @@ namespace PriteVel.Tests
             using (var phone = Launch())
             {
                 phone.OpenCategory(Planet);
-                Tap(Star(phone.Row("categoryAudioListView", m => m.Dosh == "Chandra")));
+                phone.StarMantra("Chandra");
 
                 Assert.Contains("[toast] Added to favourites", phone.Screen);
                 Assert.Equal(1, Db<int>("SELECT isFavourite FROM mantraenteries WHERE id = 5"));
                 Assert.Equal("StarH.png", phone.Items("categoryAudioListView").Single(m => m.Dosh == "Chandra").FavouriteImage);
                 Assert.Equal(new[] { "Chandra" }, Globals.FavMp3UrlList.Select(i => i.Title));
 
-                Tap(Star(phone.Row("categoryAudioListView", m => m.Dosh == "Chandra")));
+                phone.StarMantra("Chandra");
 
                 Assert.Contains("[toast] Removed from favourites", phone.Screen);
                 Assert.Equal(0, Db<int>("SELECT isFavourite FROM mantraenteries WHERE id = 5"));
@@ -122,13 +122,13 @@ namespace PriteVel.Tests
             using (var phone = Launch())
             {
                 phone.OpenCategory(Planet);
-                Tap(Star(phone.Row("categoryAudioListView", m => m.Dosh == "Mangal")));
-                phone.Get<ImageButton>("btnPlayAll").SendClicked();
+                phone.StarMantra("Mangal");
+                phone.Click("btnPlayAll");
                 Assert.Equal(new[] { "Surya", "Chandra", "Mangal" }, Queue);
                 Assert.True(Player.IsPlaying());
 
                 phone.Tap("btnFavAudio");
-                phone.Get<ImageButton>("btnPlayAllFav").SendClicked();
+                phone.Click("btnPlayAllFav");
                 Assert.Equal(new[] { "Mangal" }, Queue);
                 Assert.Equal("Favourites", Player.Queue.Current.Album);
                 Assert.Equal("Mangal", phone.Get<Label>("lblDosh").Text);
@@ -141,7 +141,7 @@ namespace PriteVel.Tests
             using (var phone = Launch())
             {
                 phone.OpenCategory(Planet);
-                phone.Get<ImageButton>("btnPlayAll").SendClicked();
+                phone.Click("btnPlayAll");
 
                 phone.Tap("btnPlay");
                 Assert.False(Player.IsPlaying());
@@ -195,7 +195,7 @@ namespace PriteVel.Tests
                 Assert.Null(TopPopup);
 
                 phone.OpenCategory(Planet);
-                phone.Get<ImageButton>("btnPlayAll").SendClicked();
+                phone.Click("btnPlayAll");
                 var played = new[] { Player.Queue.Current.Title }.ToList();
                 for (var i = 0; i < 4; i++)
                 {
@@ -244,9 +244,9 @@ namespace PriteVel.Tests
             using (var phone = Launch())
             {
                 phone.OpenCategory(Planet);
-                Tap(Star(phone.Row("categoryAudioListView", m => m.Dosh == "Mangal")));
+                phone.StarMantra("Mangal");
                 phone.Tap("btnFavAudio");
-                phone.Get<ImageButton>("btnPlayAllFav").SendClicked();
+                phone.Click("btnPlayAllFav");
             }
             Assert.Equal(1, Db<int>("SELECT isFavourite FROM lastPlayedAudio"));
             using (var phone = Launch(fresh: false))

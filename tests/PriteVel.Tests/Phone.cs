@@ -79,6 +79,10 @@ namespace PriteVel.Tests
 
         public void TapMantra(string dosh) => Tap(Row("categoryAudioListView", m => m.Dosh == dosh));
 
+        public void StarMantra(string dosh) => Tap(Star(Row("categoryAudioListView", m => m.Dosh == dosh)));
+
+        public void Click(string button) => Get<ImageButton>(button).SendClicked();
+
         public static string[] Queue => Player.Queue.MediaItems.Select(i => i.Title).ToArray();
 
         public static T Db<T>(string sql, params object[] args)
