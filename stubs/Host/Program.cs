@@ -1,8 +1,8 @@
 // The start: stands in for the Android device that launches PriteVel. It gives the app its own
 // data folder (the first argument, else ./pritevel-data), points the app's servers at this machine
-// (PRITEVEL_SERVERS, else http://localhost:5080), launches MainActivity, prints what the device
-// shows: toasts, opened links and shared text. A line "back" is the back key; it ends when the app
-// closes or input ends.
+// (PRITEVEL_SERVERS, else http://localhost:5080), launches MainActivity and prints what the device
+// shows: toasts, popups, opened links and shared text. A line "back" is the back key; it ends
+// when the app closes or input ends.
 using System;
 using System.IO;
 using PriteVel.Classes;
