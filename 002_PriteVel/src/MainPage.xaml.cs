@@ -30,11 +30,11 @@ namespace PriteVel
             var A = new MasterPageItem { id = 1, Title = "Home", Icon = "Home.png" };
             var C = new MasterPageItem { id = 3, Title = "Rate Us", Icon = "SendFeedback.png" };
             var D = new MasterPageItem { id = 4, Title = "Send Feedback ", Icon = "sendfeed.png" };
-            var E = new MasterPageItem { id = 5, Title = Title = "Other Apps", Icon = "otherapp.png" };
-            var F = new MasterPageItem { id = 6, Title = Title = "Obralin Website", Icon = "website.png" };
-            var G = new MasterPageItem { id = 7, Title = Title = "Youtube Page", Icon = "you.png" };
-            var H = new MasterPageItem { id = 8, Title = Title = "Facebook Page", Icon = "facebook.png" };
-            var I = new MasterPageItem { id = 9, Title = Title = "Share Application", Icon = "share.png" };
+            var E = new MasterPageItem { id = 5, Title = "Other Apps", Icon = "otherapp.png" };
+            var F = new MasterPageItem { id = 6, Title = "Obralin Website", Icon = "website.png" };
+            var G = new MasterPageItem { id = 7, Title = "Youtube Page", Icon = "you.png" };
+            var H = new MasterPageItem { id = 8, Title = "Facebook Page", Icon = "facebook.png" };
+            var I = new MasterPageItem { id = 9, Title = "Share Application", Icon = "share.png" };
 
 
             _menuList.Add(A);

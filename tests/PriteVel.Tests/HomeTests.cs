@@ -103,6 +103,27 @@ namespace PriteVel.Tests
         }
 
         [Fact]
+        public void TappingAFavouriteAddedWhileTheFavouritesPlayPlaysTheFavouritesFromIt()
+        {
+            using (var phone = Launch())
+            {
+                phone.OpenCategory(Planet);
+                phone.StarMantra("Mangal");
+                phone.Tap("btnFavAudio");
+                phone.Click("btnPlayAllFav");
+                phone.Tap("btnCategory");
+                phone.OpenCategory(Planet);
+                phone.StarMantra("Chandra");
+                phone.Tap("btnFavAudio");
+                Tap(phone.Row("categoryFavAudioListView", m => m.Dosh == "Chandra"));
+
+                Assert.Equal(new[] { "Chandra", "Mangal" }, Queue);
+                Assert.Equal("Chandra", Player.Queue.Current.Title);
+                Assert.Equal("Favourites", Player.Queue.Current.Album);
+            }
+        }
+
+        [Fact]
         public void TappingAMantraOfflineShowsTheAlert()
         {
             using (var phone = Launch())

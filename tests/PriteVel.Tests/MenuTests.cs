@@ -1,5 +1,9 @@
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using KalsarpaYoga.UI.PopUps;
+using PriteVel.Classes;
+using PriteVel.Views;
 using PriteVel.Views.Popups;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
@@ -74,15 +78,36 @@ namespace PriteVel.Tests
                 TopPopup.FindByName<Editor>("txtFeedback").Text = "More mantras, please";
                 Click(TopPopup, "btnSubmit");
 
+                Assert.True(WaitFor(() => TopPopup is AlertPopUp));
                 Assert.Equal("Success", TopPopup.FindByName<Label>("lblHeading").Text);
                 Assert.Equal(new[] { "More mantras, please" }, servers.Messages);
                 Assert.Equal(2, PopupNavigation.Instance.PopupStack.Count);
 
-                servers.Dispose();
+                // An answer that is not the API's JSON is an error, not a crash.
                 Click(TopPopup, "btnOk");
                 var feedback = TopPopup;
+                Globals.FeedbackServer = servers.Address + "/elsewhere";
+                Click(feedback, "btnSubmit");
+                Assert.True(WaitFor(() => TopPopup is AlertPopUp));
+                Assert.Equal("Something went wrong, please try again after sometime", TopPopup.FindByName<Label>("lblSubheading").Text);
+                Assert.Equal(2, PopupNavigation.Instance.PopupStack.Count);
+
+                // A server that is slow to answer leaves the screen free, with the loading screen up.
+                var slow = new TcpListener(IPAddress.Loopback, 0);
+                slow.Start();
+                Globals.FeedbackServer = "http://localhost:" + ((IPEndPoint)slow.LocalEndpoint).Port;
+                Click(TopPopup, "btnOk");
+                Click(feedback, "btnSubmit");
+                Assert.IsType<LoadScreen>(TopPopup);
+                slow.Stop();
+                Assert.True(WaitFor(() => TopPopup is AlertPopUp));
+
+                servers.Dispose();
+                Globals.FeedbackServer = servers.Address;
+                Click(TopPopup, "btnOk");
                 feedback.FindByName<Editor>("txtFeedback").Text = "Again";
                 Click(feedback, "btnSubmit");
+                Assert.True(WaitFor(() => TopPopup is AlertPopUp));
                 Assert.Equal("Error", TopPopup.FindByName<Label>("lblHeading").Text);
                 Assert.NotEmpty(TopPopup.FindByName<Label>("lblSubheading").Text);
             }

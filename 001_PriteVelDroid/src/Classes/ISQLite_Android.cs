@@ -42,7 +42,8 @@ namespace PriteVel.Droid.Classes
                 using (var dataStream = new FileStream(Globals.DbAndroidPath, FileMode.Create, System.IO.FileAccess.Write))
                 {
                     AssetManager assets = Forms.Context.Assets;
-                    assets.Open(Globals.DbName).CopyTo(dataStream);
+                    using (var assetStream = assets.Open(Globals.DbName))
+                        assetStream.CopyTo(dataStream);
                 }
             }
             // The second argument makes SQLite-net store DateTime values as ticks rather than

@@ -115,9 +115,9 @@ namespace PriteVel.UI.Views
                 Grid.SetRow(bodyGrid, 1);
                 bodyGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
                 bodyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-                // The width splits 1 : 2.5, so the thumbnail gets about 29% and the remark about
-                // 71%.
+                // The width splits 1 : 2.5 : 1 between the thumbnail, the remark and the star.
                 bodyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2.5, GridUnitType.Star) });
+                bodyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
                 // Aspect.Fill stretches the thumbnail to the cell without keeping its proportions.
                 var thumbnailImage = new Image { Aspect = Aspect.Fill };

@@ -128,9 +128,8 @@ namespace PriteVel.Views.Popups
             request.AddParameter("appname", appname);
             request.AddParameter("ip", IpAdress);
 
-            // Execute is synchronous, so the request runs on the calling thread even though this
-            // method is async.
-            IRestResponse response = client.Execute(request);
+            // Awaited, so the screen stays free while the request runs.
+            IRestResponse response = await client.ExecuteAsync(request);
             // A transport error is reported as not posted, and its message is shown to the user.
             if (!string.IsNullOrEmpty(response.ErrorMessage))
             {
@@ -142,10 +141,17 @@ namespace PriteVel.Views.Popups
             }
             else
             {
-                var obj = JsonConvert.DeserializeObject(response.Content) as JObject;
-                // The body must be a JSON object with a boolean "result". If it is missing or of
-                // another type, this cast throws.
-                Value = (bool)obj["result"];
+                // The body must be a JSON object with a boolean "result"; any other answer counts
+                // as not posted, and the caller shows its generic error.
+                try
+                {
+                    var obj = JsonConvert.DeserializeObject(response.Content) as JObject;
+                    Value = (bool)obj["result"];
+                }
+                catch
+                {
+                    Value = false;
+                }
                 return new ApiProperty
                 {
                     Posted = Value,
