@@ -445,7 +445,7 @@ namespace PriteVel.UI.Views
                 // Position of the requested track in the current queue, or -1 when it is not
                 // queued; compared with CurrentIndex to decide whether anything has to change.
                 selectedIndex = Globals.MediaManager.Queue.MediaItems.IndexOf(Globals.MediaManager.Queue.MediaItems.Where(x => x.Id == _id.ToString() && x.Album.ToLower() == _category.ToLower()).FirstOrDefault());
-                if (Globals.MediaManager.Queue.MediaItems.Where(x => x.Album.ToLower() == _category.ToLower()).ToList().Count > 0 && selectedIndex >= 0)
+                if (selectedIndex >= 0)
                 {
                     // The requested track is already the current one, so only the UI is refreshed
                     // and playback is not restarted.
@@ -455,7 +455,7 @@ namespace PriteVel.UI.Views
                     }
                     else
                     {
-                        // The album and this id are both queued, checked above, so First() finds it.
+                        // This track is queued, checked above, so First() finds it.
                         var rIndex = Globals.MediaManager.Queue.MediaItems.IndexOf(Globals.MediaManager.Queue.MediaItems.Where(x => x.Id == _id.ToString() && x.Album.ToLower() == _category.ToLower()).First());
                         Globals.MediaManager.Queue.CurrentIndex = rIndex;
                         await Globals.MediaManager.PlayQueueItem(Globals.MediaManager.Queue.CurrentIndex);
