@@ -14,7 +14,7 @@ namespace PriteVel
 
             // The connection must be opened first, since every later query reads from it.
             DependencyService.Get<ISQLite>().GetConnectionWithCreateDatabase();
-            Classes.Globals.EnglishRussianWordModel = DependencyService.Get<ISQLite>().GetCategoryDetailsWithAudio();
+            Classes.Globals.Mantras = DependencyService.Get<ISQLite>().GetCategoryDetailsWithAudio();
             Classes.Globals.LastPlayedModel = DependencyService.Get<ISQLite>().GetLastPlayedAudio();
             Classes.Globals.PlayTime = DependencyService.Get<ISQLite>().GetRepeatAudioNo().RepeatNo;
 

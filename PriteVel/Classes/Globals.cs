@@ -40,7 +40,7 @@ namespace PriteVel.Classes
         public const int DATABASE_VERSION = 1;
         public static int MantraDbVersion = 2;
         public static IMediaManager MediaManager;
-        public static List<EnglishRussianWordModel> EnglishRussianWordModel;
+        public static List<MantraModel> Mantras;
         public static LastPlayedModel LastPlayedModel;
         public static LastPlayedModel BeforePlayPrevious;
         public static LastPlayedModel currentlyplaying;
@@ -342,7 +342,7 @@ namespace PriteVel.Classes
         public string CategoryWithSpace { get; set; }
     }
 
-    public class EnglishRussianWordModel
+    public class MantraModel
     {
         public int Id { get; set; }
         public string Dosh { get; set; }

@@ -10,8 +10,8 @@ namespace PriteVel.Interfaces
     public interface ISQLite
     {
         SQLiteConnection GetConnectionWithCreateDatabase();
-        List<EnglishRussianWordModel> GetCategoryDetailsWithAudio();
-        EnglishRussianWordModel Get(int id);
+        List<MantraModel> GetCategoryDetailsWithAudio();
+        MantraModel Get(int id);
         LastPlayedModel GetLastPlayedAudio();
         RepeatAudioModel GetRepeatAudioNo();
         void TostMessage(string message);
@@ -19,7 +19,7 @@ namespace PriteVel.Interfaces
         /// <summary>
         /// The int returns are the row counts reported by SQLite-net for the write.
         /// </summary>
-        int Update(EnglishRussianWordModel englishRussianWordModel);
+        int Update(MantraModel mantraModel);
         int UpdateLastPlayed(IMediaItem media);
         int UpdateRepeatNo(RepeatAudioModel repeatAudioModel);
 
@@ -27,7 +27,7 @@ namespace PriteVel.Interfaces
         /// Maps a web audio path to the path used for playback.
         /// </summary>
         string GetMusicPath(string webpath);
-        List<EnglishRussianWordModel> GetFevList();
+        List<MantraModel> GetFevList();
         void CreateVersionTable();
         /// <summary>
         /// Can throw SQLiteException when the version table is absent; GetDatabaseVersion relies on

@@ -61,27 +61,27 @@ namespace PriteVel.Droid.Classes
         /// Returns only rows flagged isfev=1, with the listed columns; other model properties keep
         /// their defaults.
         /// </summary>
-        public List<EnglishRussianWordModel> GetFevList()
+        public List<MantraModel> GetFevList()
         {
             string query = @"SELECT ID,isfev, dosh, mantra, remark, count, audiourl, thumbnail,  categoryid FROM mantraenteries WHERE isfev=1 ";
-            var FevList = con.Query<EnglishRussianWordModel>(query);
+            var FevList = con.Query<MantraModel>(query);
             return FevList;
         }
 
-        public List<EnglishRussianWordModel> GetCategoryDetailsWithAudio()
+        public List<MantraModel> GetCategoryDetailsWithAudio()
         {
             string query = "SELECT * FROM mantraenteries";
-            var ctg = con.Query<EnglishRussianWordModel>(query);
+            var ctg = con.Query<MantraModel>(query);
             return ctg;
         }
 
-        public EnglishRussianWordModel Get(int id)
+        public MantraModel Get(int id)
         {
             string query = null;
             // The id is an int, so formatting it into the SQL text cannot inject anything;
             // FindWithQuery returns null when no row matches.
             query = string.Format(@"SELECT * FROM mantraenteries WHERE Id={0}", id);
-            var item = con.FindWithQuery<EnglishRussianWordModel>(query);
+            var item = con.FindWithQuery<MantraModel>(query);
             return item;
         }
 
@@ -107,11 +107,11 @@ namespace PriteVel.Droid.Classes
         /// Arguments bind by position, not by the @ names, so their order must match the
         /// placeholders in the SQL text.
         /// </summary>
-        public int Update (EnglishRussianWordModel englishRussianWordModel)
+        public int Update (MantraModel mantraModel)
         {
             string query = null;
             query = "UPDATE mantraenteries SET dosh=@Dosh, mantra=@Mantra, remark=@Remark, count=@Count, audiourl=@Audiourl, thumbnail=@Thumbnail, category=@Category, categoryThumbnail=@CategoryThumbnail, lastPlayed=@LastPlayed, totalPlayedDuration=@TotalPlayedDuration, isToggled=@IsToggled, isShuffled=@IsShuffled, trackNo=@TrackNo, isFavourite=@IsFavourite, favouriteImage=@FavouriteImage, track=@Track WHERE id=@Id";
-            int rows = con.Execute(query, englishRussianWordModel.Dosh, englishRussianWordModel.Mantra, englishRussianWordModel.Remark, englishRussianWordModel.Count, englishRussianWordModel.Audiourl, englishRussianWordModel.Thumbnail, englishRussianWordModel.Category, englishRussianWordModel.CategoryThumbnail, englishRussianWordModel.LastPlayed, englishRussianWordModel.TotalPlayedDuration, englishRussianWordModel.IsToggled, englishRussianWordModel.IsShuffled, englishRussianWordModel.TrackNo, englishRussianWordModel.IsFavourite, englishRussianWordModel.FavouriteImage, englishRussianWordModel.Track, englishRussianWordModel.Id);
+            int rows = con.Execute(query, mantraModel.Dosh, mantraModel.Mantra, mantraModel.Remark, mantraModel.Count, mantraModel.Audiourl, mantraModel.Thumbnail, mantraModel.Category, mantraModel.CategoryThumbnail, mantraModel.LastPlayed, mantraModel.TotalPlayedDuration, mantraModel.IsToggled, mantraModel.IsShuffled, mantraModel.TrackNo, mantraModel.IsFavourite, mantraModel.FavouriteImage, mantraModel.Track, mantraModel.Id);
             return rows;
         }
 

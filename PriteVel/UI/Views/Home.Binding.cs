@@ -16,14 +16,13 @@ namespace PriteVel.UI.Views
     {
         /// <summary>
         /// Appends to Mp3UrlList and FavMp3UrlList without clearing them, so each call adds every
-        /// word again; the result is whatever Load returns.
+        /// mantra again; the result is whatever Load returns.
         /// </summary>
         private async Task<bool> BindMediaItems(bool isLoadFromDB)
         {
-            var englishThaiWord = Globals.EnglishRussianWordModel;
-            var dataWihtIsFavourite = Globals.EnglishRussianWordModel.Where(x => x.IsFavourite).ToList();
+            var dataWihtIsFavourite = Globals.Mantras.Where(x => x.IsFavourite).ToList();
 
-            englishThaiWord.ForEach(item =>
+            Globals.Mantras.ForEach(item =>
             {
                 // Category items get their path through the platform ISQLite service, while
                 // favourite items below keep the raw Audiourl.
@@ -74,39 +73,39 @@ namespace PriteVel.UI.Views
             // built and Load decides what follows.
             if (isLoadFromDB)
             {
-                List<IMediaItem> disList = null;
+                List<IMediaItem> albumItems = null;
                 int index = 0;
                 if (_category != "Favourites")
                 {
                     // Category matching ignores case here and in BindCategoryList and BindPlayAll,
                     // so they must stay in step.
-                    disList = Globals.Mp3UrlList.Where(x => x.Album.ToLower() == _category.ToLower()).ToList();
+                    albumItems = Globals.Mp3UrlList.Where(x => x.Album.ToLower() == _category.ToLower()).ToList();
                     // IndexOf returns -1 when no item matches _id in this category; Skip(-1) then
                     // takes the whole list and the loop below never runs, so playback starts from
                     // the first track.
-                    index = disList.IndexOf(Globals.Mp3UrlList.Where(x => x.Id == _id.ToString() && x.Album.ToLower() == _category.ToLower()).FirstOrDefault());
+                    index = albumItems.IndexOf(Globals.Mp3UrlList.Where(x => x.Id == _id.ToString() && x.Album.ToLower() == _category.ToLower()).FirstOrDefault());
                 }
                 else
                 {
-                    disList = Globals.FavMp3UrlList.Where(x => x.Album.ToLower() == _category.ToLower()).ToList();
-                    index = disList.IndexOf(Globals.FavMp3UrlList.Where(x => x.Id == _id.ToString() && x.Album.ToLower() == _category.ToLower()).FirstOrDefault());
+                    albumItems = Globals.FavMp3UrlList.Where(x => x.Album.ToLower() == _category.ToLower()).ToList();
+                    index = albumItems.IndexOf(Globals.FavMp3UrlList.Where(x => x.Id == _id.ToString() && x.Album.ToLower() == _category.ToLower()).FirstOrDefault());
                 }
 
                 // Rotates the chosen category so playback starts at the selected track and wraps
                 // round: with items A,B,C,D and index 2, this takes C,D and the loop below appends
                 // A,B, giving C,D,A,B.
-                var disLists = disList.Skip(index).Select(x => x).ToList();
+                var queueItems = albumItems.Skip(index).Select(x => x).ToList();
                 int j = 0;
 
                 // Each pass appends the next leading item in original order; it runs exactly index
-                // times, so the rotated list always has the same count as disList.
+                // times, so the rotated list always has the same count as albumItems.
                 while (index > 0)
                 {
-                    disLists.Insert(disLists.Count, disList.ElementAt(j));
+                    queueItems.Insert(queueItems.Count, albumItems.ElementAt(j));
                     index--;
                     j++;
                 }
-                foreach (var item in disLists)
+                foreach (var item in queueItems)
                 {
                     Globals.MediaManager.Queue.MediaItems.Add(item);
                     // Keeps the queue pointing at its first item while items are appended, so
@@ -136,7 +135,7 @@ namespace PriteVel.UI.Views
         {
             if (!isFav)
             {
-                categoryAudioListView.ItemsSource = Globals.EnglishRussianWordModel.Where(x => x.Category.ToLower() == category.ToLower());
+                categoryAudioListView.ItemsSource = Globals.Mantras.Where(x => x.Category.ToLower() == category.ToLower());
                 _category = category;
                 _isCatVisible = false;
                 _isCatAudioVisible = true;
@@ -160,21 +159,21 @@ namespace PriteVel.UI.Views
                 _isCatVisible = false;
                 _isCatAudioVisible = false;
                 _isFavVisible = true;
-                List<EnglishRussianWordModel> englishThaiWordModels = new List<EnglishRussianWordModel>();
+                List<MantraModel> favouriteMantras = new List<MantraModel>();
                 int i = 1;
                 // Numbers favourites from 1 in list order, so with three favourites the labels
                 // read "1.", "2.", "3."; the numbers are written onto the shared model items.
-                Globals.EnglishRussianWordModel.Where(x => x.IsFavourite == true).ToList().ForEach(item =>
+                Globals.Mantras.Where(x => x.IsFavourite == true).ToList().ForEach(item =>
                 {
                     item.FavTrackNo = i + ".";
-                    englishThaiWordModels.Add(item);
+                    favouriteMantras.Add(item);
                     i++;
                 });
                 // An empty favourites list still becomes the ItemsSource, so stale rows vanish
                 // while the no-data label and image show.
-                if (englishThaiWordModels.Count > 0)
+                if (favouriteMantras.Count > 0)
                 {
-                    categoryFavAudioListView.ItemsSource = englishThaiWordModels;
+                    categoryFavAudioListView.ItemsSource = favouriteMantras;
                     lblFavText.IsVisible = false;
                     imgNoData.IsVisible = false;
                     btnPlayAllFav.IsVisible = true;
@@ -185,7 +184,7 @@ namespace PriteVel.UI.Views
                     imgNoData.IsVisible = true;
 
                     btnPlayAllFav.IsVisible = false;
-                    categoryFavAudioListView.ItemsSource = englishThaiWordModels;
+                    categoryFavAudioListView.ItemsSource = favouriteMantras;
                 }
             }
             // isFav is a by-value parameter, so this assignment has no effect for the caller.
@@ -220,8 +219,8 @@ namespace PriteVel.UI.Views
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    // Any failure, such as a Current Id missing from EnglishRussianWordModel or a
-                    // null Album, is swallowed and the remaining labels keep their old values.
+                    // Any failure, such as a Current Id missing from Mantras or a null Album, is
+                    // swallowed and the remaining labels keep their old values.
                     try
                     {
                         if (Globals.MediaManager.Queue.HasPrevious)
@@ -264,9 +263,9 @@ namespace PriteVel.UI.Views
                         lblRemark.Text = Globals.MediaManager.Queue.Current.DisplayTitle != null ? Globals.MediaManager.Queue.Current.DisplayTitle : "";
 
                         favImage.ClassId = Globals.MediaManager.Queue.Current.Id;
-                        // Id holds the word's integer Id as a string, so parsing maps the queue
+                        // Id holds the mantra's integer Id as a string, so parsing maps the queue
                         // item back to its model for the favourite icon.
-                        favImage.Source = Globals.EnglishRussianWordModel.Where(x => x.Id == int.Parse(Globals.MediaManager.Queue.Current.Id)).First().FavouriteImage;
+                        favImage.Source = Globals.Mantras.Where(x => x.Id == int.Parse(Globals.MediaManager.Queue.Current.Id)).First().FavouriteImage;
 
                         lblCategoryAudio.Text = Globals.MediaManager.Queue.Current.Album != null ? Globals.MediaManager.Queue.Current.Album : "";
                         int trackNo = 0;
@@ -309,8 +308,8 @@ namespace PriteVel.UI.Views
             btnPlayAudio.Source = "Pause.png";
             if (!isFav)
             {
-                var thaiEnglishMp3UrlList = Globals.Mp3UrlList.Where(x => x.Album.ToLower() == _category.ToLower()).ToList();
-                await Globals.MediaManager.Play(thaiEnglishMp3UrlList);
+                var categoryMp3UrlList = Globals.Mp3UrlList.Where(x => x.Album.ToLower() == _category.ToLower()).ToList();
+                await Globals.MediaManager.Play(categoryMp3UrlList);
             }
             else
             {
@@ -328,7 +327,7 @@ namespace PriteVel.UI.Views
         private void BindFav()
         {
             Globals.FavMp3UrlList.Clear();
-            var dataWihtIsFavourite = Globals.EnglishRussianWordModel.Where(x => x.IsFavourite).ToList();
+            var dataWihtIsFavourite = Globals.Mantras.Where(x => x.IsFavourite).ToList();
 
             int indexTrack = 1;
             dataWihtIsFavourite.ForEach(item =>

@@ -50,28 +50,28 @@ namespace PriteVel.UI.Views
                     Globals.MediaManager.Queue.MediaItems.Where(x => x.TrackNumber == nextTrack)
                         .ToList()
                         .ForEach(item => item.IsMetadataExtracted = data.IsFavourite);
-                    Globals.EnglishRussianWordModel.Remove(Globals.EnglishRussianWordModel.Where(x => x.Id == data.Id).FirstOrDefault());
+                    Globals.Mantras.Remove(Globals.Mantras.Where(x => x.Id == data.Id).FirstOrDefault());
                     // Puts the updated row back at the position given by its Id, so the list must
                     // stay ordered by Id starting at 1; an Id beyond Count+1 makes Insert throw,
                     // and the outer catch swallows it.
-                    Globals.EnglishRussianWordModel.Insert(data.Id - 1, data);
+                    Globals.Mantras.Insert(data.Id - 1, data);
                     if (_isFavVisible)
                     {
-                        List<EnglishRussianWordModel> englishThaiWordModels = new List<EnglishRussianWordModel>();
+                        List<MantraModel> favouriteMantras = new List<MantraModel>();
                         var j = 1;
 
                         // Renumbers favourites from 1 in list order, so FavTrackNo has no gaps
                         // after a track is removed or added.
-                        Globals.EnglishRussianWordModel.Where(x => x.IsFavourite).ToList()
+                        Globals.Mantras.Where(x => x.IsFavourite).ToList()
                             .ForEach(item =>
                             {
                                 item.FavTrackNo = j + ".";
-                                englishThaiWordModels.Add(item);
+                                favouriteMantras.Add(item);
                                 j++;
                             });
-                        if (englishThaiWordModels.Count > 0)
+                        if (favouriteMantras.Count > 0)
                         {
-                            categoryFavAudioListView.ItemsSource = englishThaiWordModels;
+                            categoryFavAudioListView.ItemsSource = favouriteMantras;
                             lblFavText.IsVisible = false;
                             imgNoData.IsVisible = false;
                             btnPlayAllFav.IsVisible = true;
@@ -83,36 +83,36 @@ namespace PriteVel.UI.Views
                             btnPlayAllFav.IsVisible = false;
                             // The empty list is still assigned so the favourites view clears
                             // instead of showing the removed track.
-                            categoryFavAudioListView.ItemsSource = englishThaiWordModels;
+                            categoryFavAudioListView.ItemsSource = favouriteMantras;
                         }
                     }
                     else
                     {
                         // Category names are compared without regard to case.
-                        categoryAudioListView.ItemsSource = Globals.EnglishRussianWordModel.Where(x => x.Category.ToLower() == _category.ToLower());
+                        categoryAudioListView.ItemsSource = Globals.Mantras.Where(x => x.Category.ToLower() == _category.ToLower());
                     }
                     UpdateUI();
                     BindFav();
                 }
                 else
                 {
-                    Globals.EnglishRussianWordModel.Remove(Globals.EnglishRussianWordModel.Where(x => x.Id == data.Id).FirstOrDefault());
-                    Globals.EnglishRussianWordModel.Insert(data.Id - 1, data);
+                    Globals.Mantras.Remove(Globals.Mantras.Where(x => x.Id == data.Id).FirstOrDefault());
+                    Globals.Mantras.Insert(data.Id - 1, data);
                     if (_isFavVisible)
                     {
-                        List<EnglishRussianWordModel> englishThaiWordModels = new List<EnglishRussianWordModel>();
+                        List<MantraModel> favouriteMantras = new List<MantraModel>();
                         var j = 1;
 
-                        Globals.EnglishRussianWordModel.Where(x => x.IsFavourite).ToList()
+                        Globals.Mantras.Where(x => x.IsFavourite).ToList()
                             .ForEach(item =>
                             {
                                 item.FavTrackNo = j + ".";
-                                englishThaiWordModels.Add(item);
+                                favouriteMantras.Add(item);
                                 j++;
                             });
-                        if (englishThaiWordModels.Count > 0)
+                        if (favouriteMantras.Count > 0)
                         {
-                            categoryFavAudioListView.ItemsSource = englishThaiWordModels;
+                            categoryFavAudioListView.ItemsSource = favouriteMantras;
                             lblFavText.IsVisible = false;
                             imgNoData.IsVisible = false;
                             btnPlayAllFav.IsVisible = true;
@@ -122,12 +122,12 @@ namespace PriteVel.UI.Views
                             lblFavText.IsVisible = true;
                             imgNoData.IsVisible = true;
                             btnPlayAllFav.IsVisible = false;
-                            categoryFavAudioListView.ItemsSource = englishThaiWordModels;
+                            categoryFavAudioListView.ItemsSource = favouriteMantras;
                         }
                     }
                     else
                     {
-                        categoryAudioListView.ItemsSource = Globals.EnglishRussianWordModel.Where(x => x.Category.ToLower() == _category.ToLower());
+                        categoryAudioListView.ItemsSource = Globals.Mantras.Where(x => x.Category.ToLower() == _category.ToLower());
                     }
                     BindFav();
                 }
@@ -405,17 +405,17 @@ namespace PriteVel.UI.Views
                 }
                 // Rotates the category list so playback starts at the chosen track and then wraps
                 // round: with 5 items and rIndex 2, the queue is items 2,3,4,0,1.
-                var p = mediaItems.Skip(rIndex).Select(x => x).ToList();
-                var s = 0;
+                var queueItems = mediaItems.Skip(rIndex).Select(x => x).ToList();
+                var i = 0;
                 // Each pass moves one of the items skipped above to the end, in their original
                 // order, so every item of the category stays in the queue exactly once.
                 while (rIndex > 0)
                 {
-                    p.Insert(p.Count, mediaItems.ElementAt(s));
+                    queueItems.Insert(queueItems.Count, mediaItems.ElementAt(i));
                     rIndex--;
-                    s++;
+                    i++;
                 }
-                await Globals.MediaManager.Play(p);
+                await Globals.MediaManager.Play(queueItems);
                 // Resets the run counter once it passes PlayTime so the count starts again from 1.
                 if (Globals.runTime > Globals.PlayTime)
                 {

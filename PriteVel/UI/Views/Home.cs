@@ -75,7 +75,7 @@ namespace PriteVel.UI.Views
             if (connected == NetworkAccess.Internet || profiles.Contains(ConnectionProfile.WiFi))
             {
                 var clickedItem = (Frame)sender;
-                EnglishRussianWordModel selectedModel = null;
+                MantraModel selectedModel = null;
                 StackMenu.IsVisible = true;
 
                 if (_isCatVisible || _isCatAudioVisible)
@@ -83,13 +83,13 @@ namespace PriteVel.UI.Views
                     // Id alone is not unique, so the match also needs the category, taken from
                     // AutomationId and compared without case. FirstOrDefault can give null, and
                     // the next line then throws.
-                    selectedModel = Globals.EnglishRussianWordModel.Where(x => x.Id == int.Parse(clickedItem.ClassId) && x.Category.ToLower() == clickedItem.AutomationId.ToLower()).FirstOrDefault();
+                    selectedModel = Globals.Mantras.Where(x => x.Id == int.Parse(clickedItem.ClassId) && x.Category.ToLower() == clickedItem.AutomationId.ToLower()).FirstOrDefault();
                     CategoryMenu.Source = selectedModel.Thumbnail + ".png";
                 }
                 else
                 {
                     // The favourites view matches only mantras marked as favourite.
-                    selectedModel = Globals.EnglishRussianWordModel.Where(x => x.Id == int.Parse(clickedItem.ClassId) && x.Category.ToLower() == clickedItem.AutomationId.ToLower() && x.IsFavourite).FirstOrDefault();
+                    selectedModel = Globals.Mantras.Where(x => x.Id == int.Parse(clickedItem.ClassId) && x.Category.ToLower() == clickedItem.AutomationId.ToLower() && x.IsFavourite).FirstOrDefault();
                     CategoryMenu.Source = selectedModel.Thumbnail + ".png";
                 }
 
