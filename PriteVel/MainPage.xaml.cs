@@ -27,24 +27,14 @@ namespace PriteVel
 
             _menuList = new List<MasterPageItem>();
 
-            var A = new MasterPageItem { id = 1, Title = "Home", Icon = "Home.png" };
-            var C = new MasterPageItem { id = 3, Title = "Rate Us", Icon = "SendFeedback.png" };
-            var D = new MasterPageItem { id = 4, Title = "Send Feedback ", Icon = "sendfeed.png" };
-            var E = new MasterPageItem { id = 5, Title = "Other Apps", Icon = "otherapp.png" };
-            var F = new MasterPageItem { id = 6, Title = "Obralin Website", Icon = "website.png" };
-            var G = new MasterPageItem { id = 7, Title = "Youtube Page", Icon = "you.png" };
-            var H = new MasterPageItem { id = 8, Title = "Facebook Page", Icon = "facebook.png" };
-            var I = new MasterPageItem { id = 9, Title = "Share Application", Icon = "share.png" };
-
-
-            _menuList.Add(A);
-            _menuList.Add(C);
-            _menuList.Add(D);
-            _menuList.Add(E);
-            _menuList.Add(F);
-            _menuList.Add(G);
-            _menuList.Add(H);
-            _menuList.Add(I);
+            _menuList.Add(new MasterPageItem { id = 1, Title = "Home", Icon = "Home.png" });
+            _menuList.Add(new MasterPageItem { id = 3, Title = "Rate Us", Icon = "SendFeedback.png" });
+            _menuList.Add(new MasterPageItem { id = 4, Title = "Send Feedback ", Icon = "sendfeed.png" });
+            _menuList.Add(new MasterPageItem { id = 5, Title = "Other Apps", Icon = "otherapp.png" });
+            _menuList.Add(new MasterPageItem { id = 6, Title = "Obralin Website", Icon = "website.png" });
+            _menuList.Add(new MasterPageItem { id = 7, Title = "Youtube Page", Icon = "you.png" });
+            _menuList.Add(new MasterPageItem { id = 8, Title = "Facebook Page", Icon = "facebook.png" });
+            _menuList.Add(new MasterPageItem { id = 9, Title = "Share Application", Icon = "share.png" });
 
             // ItemsSource is set only after every entry is added, because a List<T> raises no
             // change notifications and rows added later would not appear.
