@@ -26,8 +26,8 @@ namespace PriteVel
 
         void UpgradeDB()
         {
-            // Upgrades only while the stored version is below 1.
-            if (Classes.Globals.GetDatabaseVersion() < 1)
+            // Upgrades only while the stored version is below DATABASE_VERSION.
+            if (Classes.Globals.GetDatabaseVersion() < Classes.Globals.DATABASE_VERSION)
             {
                 Classes.Globals.UpgradeDB();
             }

@@ -98,8 +98,6 @@ namespace PriteVel.Classes
                         if (Globals.MediaManager.Queue.Previous.DiscNumber < Globals.PlayTime && Globals.LastPlayedModel.Title == Globals.MediaManager.Queue.Previous.Title)
                         {
                             Globals.MediaManager.Queue.Previous.DiscNumber = Globals.MediaManager.Queue.Previous.DiscNumber + 1;
-                            var ty = Globals.MediaManager.Queue.CurrentIndex;
-
                             await Globals.MediaManager.PlayPrevious();
                             // Suppresses UI refresh while a repeat is replaying the same track.
                             Globals.ISUpdateUI = false;

@@ -77,10 +77,9 @@ namespace PriteVel.Droid.Classes
 
         public MantraModel Get(int id)
         {
-            string query = null;
             // The id is an int, so formatting it into the SQL text cannot inject anything;
             // FindWithQuery returns null when no row matches.
-            query = string.Format(@"SELECT * FROM mantraenteries WHERE Id={0}", id);
+            string query = string.Format(@"SELECT * FROM mantraenteries WHERE Id={0}", id);
             var item = con.FindWithQuery<MantraModel>(query);
             return item;
         }
@@ -109,8 +108,7 @@ namespace PriteVel.Droid.Classes
         /// </summary>
         public int Update (MantraModel mantraModel)
         {
-            string query = null;
-            query = "UPDATE mantraenteries SET dosh=@Dosh, mantra=@Mantra, remark=@Remark, count=@Count, audiourl=@Audiourl, thumbnail=@Thumbnail, category=@Category, categoryThumbnail=@CategoryThumbnail, lastPlayed=@LastPlayed, totalPlayedDuration=@TotalPlayedDuration, isToggled=@IsToggled, isShuffled=@IsShuffled, trackNo=@TrackNo, isFavourite=@IsFavourite, favouriteImage=@FavouriteImage, track=@Track WHERE id=@Id";
+            string query = "UPDATE mantraenteries SET dosh=@Dosh, mantra=@Mantra, remark=@Remark, count=@Count, audiourl=@Audiourl, thumbnail=@Thumbnail, category=@Category, categoryThumbnail=@CategoryThumbnail, lastPlayed=@LastPlayed, totalPlayedDuration=@TotalPlayedDuration, isToggled=@IsToggled, isShuffled=@IsShuffled, trackNo=@TrackNo, isFavourite=@IsFavourite, favouriteImage=@FavouriteImage, track=@Track WHERE id=@Id";
             int rows = con.Execute(query, mantraModel.Dosh, mantraModel.Mantra, mantraModel.Remark, mantraModel.Count, mantraModel.Audiourl, mantraModel.Thumbnail, mantraModel.Category, mantraModel.CategoryThumbnail, mantraModel.LastPlayed, mantraModel.TotalPlayedDuration, mantraModel.IsToggled, mantraModel.IsShuffled, mantraModel.TrackNo, mantraModel.IsFavourite, mantraModel.FavouriteImage, mantraModel.Track, mantraModel.Id);
             return rows;
         }
@@ -136,30 +134,26 @@ namespace PriteVel.Droid.Classes
 
         public int UpdateRepeatNo(RepeatAudioModel repeatAudioModel)
         {
-            string query = null;
-            query = "UPDATE repeatAudio SET repeatNo=@RepeatNo";
+            string query = "UPDATE repeatAudio SET repeatNo=@RepeatNo";
             int rows = con.Execute(query, repeatAudioModel.RepeatNo);
             return rows;
         }
 
-        public string GetMusicPath(string webpathcheck)
+        public string GetMusicPath(string webpath)
         {
-            string[] test = webpathcheck.Split('/');
-            int length = test.Length;
-            length -= 1;
-            string filename = test[length];
+            string[] parts = webpath.Split('/');
+            string filename = parts[parts.Length - 1];
             string sdcard = System.IO.Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "Pritevel");
 
             string filefullpath = System.IO.Path.Combine(sdcard, filename);
 
-            bool file_exists = System.IO.File.Exists(filefullpath);
-            if (file_exists)
+            if (System.IO.File.Exists(filefullpath))
             {
                 return filefullpath;
             }
             else
             {
-                return webpathcheck;
+                return webpath;
             }
 
         }
@@ -171,7 +165,7 @@ namespace PriteVel.Droid.Classes
         public void CreateVersionTable()
         {
             string query = "CREATE TABLE version (version INTEGER)";
-            var rows = con.Execute(query);
+            con.Execute(query);
         }
 
         public VersionInfo GetVersionInfo()
@@ -193,7 +187,7 @@ namespace PriteVel.Droid.Classes
         public void CreateAppLikeTable()
         {
             string query = "CREATE TABLE applike (likeCount INTEGER, isNeverShow Boolean)";
-            var rows = con.Execute(query);
+            con.Execute(query);
         }
 
         public int InsertAppLike(Applike applike)
@@ -205,8 +199,7 @@ namespace PriteVel.Droid.Classes
 
         public int UpdateAppLike(Applike applike)
         {
-            string query = null;
-            query = "UPDATE applike SET likeCount=@LikeCount, isNeverShow=@IsNeverShow";
+            string query = "UPDATE applike SET likeCount=@LikeCount, isNeverShow=@IsNeverShow";
             var rows = con.Execute(query, applike.LikeCount, applike.IsNeverShow);
             return rows;
         }
@@ -220,7 +213,7 @@ namespace PriteVel.Droid.Classes
         public void CreateAppUpdateTable()
         {
             string query = "CREATE TABLE appUpdate (showDate TEXT)";
-            var rows = con.Execute(query);
+            con.Execute(query);
         }
 
         public int InsertAppUpdate(AppUpdate appUpdate)
@@ -232,8 +225,7 @@ namespace PriteVel.Droid.Classes
 
         public int UpdateAppUpdate(AppUpdate appUpdate)
         {
-            string query = null;
-            query = "UPDATE appUpdate SET showDate=@ShowDate";
+            string query = "UPDATE appUpdate SET showDate=@ShowDate";
             var rows = con.Execute(query, appUpdate.ShowDate);
             return rows;
         }

@@ -8,19 +8,6 @@ namespace PriteVel.UI.Views
 {
     public partial class Home : ContentPage
     {
-        public static new void free()
-        {
-            
-        }
-        #region details
-
-
-
-
-
-
-        #endregion
-
         #region AudioItemTemplate
         private DataTemplate CreateAudioItemTemplate()
         {

@@ -6,7 +6,6 @@ using System.Net.Http;
 using Xamarin.Essentials;
 using PriteVel.Classes;
 using System.Timers;
-using PriteVel.Classes;
 
 namespace PriteVel.UI.Views
 {

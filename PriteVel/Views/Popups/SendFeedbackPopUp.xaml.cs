@@ -48,7 +48,6 @@ namespace PriteVel.Views.Popups
         {
             if (!(string.IsNullOrEmpty(txtFeedback.Text)))
             {
-                ApiProperty apiProperty = new ApiProperty();
                 string message = txtFeedback.Text;
                 string appName = "ObralinGemstoneKundali";
                 return (await Sendfeedback(message, appName, IpAdress));
@@ -74,10 +73,9 @@ namespace PriteVel.Views.Popups
                     // alert is not the popup removed.
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new LoadScreen(), true);
 
-                    ApiProperty apiProperty = new ApiProperty();
                     GetLocalIPAddress();
 
-                    apiProperty = await load();
+                    var apiProperty = await load();
                     if (apiProperty != null)
                     {
                         // A response with Posted false and no error falls through to the generic
