@@ -232,7 +232,7 @@ namespace PriteVel.Tests
         {
             using (var phone = Launch())
             {
-                phone.Tap("fwdNext");
+                phone.Tap("btnSettingsAudio");
                 Assert.IsType<SettingsPopUp>(TopPopup);
                 Assert.Equal(1, TopPopup.FindByName<Slider>("slider").Value);
             }

@@ -49,7 +49,7 @@ namespace PriteVel.UI.Views
         private Image btnPrevAudio;
         private Image btnPlayAudio;
         private Image btnNextAudio;
-        private Image fwdNext;
+        private Image btnSettingsAudio;
 
         private void InitializeComponent()
         {
@@ -607,13 +607,13 @@ namespace PriteVel.UI.Views
             btnNextAudio.GestureRecognizers.Add(nextTap);
             buttonStack.Children.Add(btnNextAudio);
 
-            fwdNext = new Image { BackgroundColor = Color.Transparent, Source = ImageSource.FromFile("set.png") };
-            Grid.SetRow(fwdNext, 0);
-            Grid.SetColumn(fwdNext, 4);
+            btnSettingsAudio = new Image { BackgroundColor = Color.Transparent, Source = ImageSource.FromFile("set.png") };
+            Grid.SetRow(btnSettingsAudio, 0);
+            Grid.SetColumn(btnSettingsAudio, 4);
             var countTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
             countTap.Tapped += countchange_clicked;
-            fwdNext.GestureRecognizers.Add(countTap);
-            buttonStack.Children.Add(fwdNext);
+            btnSettingsAudio.GestureRecognizers.Add(countTap);
+            buttonStack.Children.Add(btnSettingsAudio);
 
             controlInnerGrid.Children.Add(buttonStack);
             controlGrid.Children.Add(controlInnerGrid);

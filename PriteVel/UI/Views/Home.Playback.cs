@@ -42,12 +42,12 @@ namespace PriteVel.UI.Views
                 DependencyService.Get<ISQLite>().Update(data);
                 if (Globals.MediaManager.Queue.Current != null)
                 {
-                    var nextTrack = Globals.MediaManager.Queue.Current.TrackNumber;
+                    var currentTrack = Globals.MediaManager.Queue.Current.TrackNumber;
 
                     // Keeps the queued media items in step with the new favourite flag;
                     // IsMetadataExtracted is reused to carry that flag for every queued item with
                     // the current track's TrackNumber.
-                    Globals.MediaManager.Queue.MediaItems.Where(x => x.TrackNumber == nextTrack)
+                    Globals.MediaManager.Queue.MediaItems.Where(x => x.TrackNumber == currentTrack)
                         .ToList()
                         .ForEach(item => item.IsMetadataExtracted = data.IsFavourite);
                     Globals.Mantras.Remove(Globals.Mantras.Where(x => x.Id == data.Id).FirstOrDefault());
@@ -441,7 +441,7 @@ namespace PriteVel.UI.Views
             else
             {
                 int selectedIndex = 0;
-                var state = Globals.MediaManager.Queue.CurrentIndex;
+                var currentIndex = Globals.MediaManager.Queue.CurrentIndex;
                 // Position of the requested track in the current queue, or -1 when it is not
                 // queued; compared with CurrentIndex to decide whether anything has to change.
                 selectedIndex = Globals.MediaManager.Queue.MediaItems.IndexOf(Globals.MediaManager.Queue.MediaItems.Where(x => x.Id == _id.ToString() && x.Album.ToLower() == _category.ToLower()).FirstOrDefault());
@@ -449,7 +449,7 @@ namespace PriteVel.UI.Views
                 {
                     // The requested track is already the current one, so only the UI is refreshed
                     // and playback is not restarted.
-                    if (state == selectedIndex)
+                    if (currentIndex == selectedIndex)
                     {
                         UpdateUI();
                     }

@@ -42,13 +42,13 @@ namespace KalsarpaYoga.UI.PopUps
         void UpdateLikeCount()
         {
             // Reads the stored prompt record; IsNeverShow decides whether it is touched at all.
-            var currentLikePopUp = DependencyService.Get<PriteVel.Interfaces.ISQLite>().GetAppLike();
+            var appLike = DependencyService.Get<PriteVel.Interfaces.ISQLite>().GetAppLike();
             // A user who opted out of being asked keeps their record as is; otherwise LikeCount
             // restarts at zero.
-            if (!(currentLikePopUp.IsNeverShow))
+            if (!(appLike.IsNeverShow))
             {
-                currentLikePopUp.LikeCount = 0;
-                DependencyService.Get<PriteVel.Interfaces.ISQLite>().UpdateAppLike(currentLikePopUp);
+                appLike.LikeCount = 0;
+                DependencyService.Get<PriteVel.Interfaces.ISQLite>().UpdateAppLike(appLike);
             }
         }
     }
